@@ -1,0 +1,8 @@
+/// <summary>
+/// Game is value zero, so unset Mode fields mean play, not editing.
+/// </summary>
+public enum Mode
+{
+    Game,
+    Editor
+}
