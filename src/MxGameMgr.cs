@@ -516,7 +516,6 @@ public class MxGameMgr : MonoBehaviour
     public void NextLevel()
     {
         m_recordLastJumpPosition = false;
-        PlayerPrefs.SetInt("levelAchievementKey", 0);
         Reborn();
         if (mode == Mode.Game)
         {
@@ -548,6 +547,8 @@ public class MxGameMgr : MonoBehaviour
         {
             m_recordLastJumpPosition = false;
         }
+        DeadTimes++;
+        Reborn();
     }
 
     public void OnLoadLevel()
