@@ -215,13 +215,9 @@ public class MxGameMgr : MonoBehaviour
         // Start and end screens are sized to fill the visible area exactly and are centred on the
         // camera, keeping their own depth.
         start.transform.localScale = new Vector3(OrthographicSize * 2.0f, size * 2.0f, 1.0f);
-        float Z = start.transform.position.z;
-        start.transform.position = new Vector3(0.0f, 0.0f, Z);
+        start.transform.position = new Vector3(0.0f, 0.0f, start.transform.position.z);
         end.transform.position = start.transform.position;
         end.transform.localScale = start.transform.localScale;
-
-        float worldScreenHeight = Camera.main.orthographicSize * 2;
-        float worldScreenWidth = worldScreenHeight * Camera.main.aspect;
     }
 
     void Init()
@@ -322,7 +318,7 @@ public class MxGameMgr : MonoBehaviour
             {
                 gs = gameState.Pause;
 				MxUIMgr.Instance.ShowPauseUI();
-                MxGameMgr.Instance.Running = false;
+                Running = false;
                 // A time scale of zero makes Time.deltaTime zero, which freezes all movement until
                 // the scale is set back to 1.
                 Time.timeScale = 0f;
@@ -502,9 +498,8 @@ public class MxGameMgr : MonoBehaviour
 
         if (m_isJumping)
         {
-            float PlayerY = Player.transform.position.y;
             // While airborne, a new jump is allowed only within 0.15 units above spawn height.
-            return PlayerY - m_bornPosition.y < 0.15f;
+            return Player.transform.position.y - m_bornPosition.y < 0.15f;
         }
 
         return true;
@@ -582,14 +577,12 @@ public class MxGameMgr : MonoBehaviour
 
     public int GetLevelAchievement()
     {
-        int ret = PlayerPrefs.GetInt("levelAchievementKey", -1);
-        return ret;
+        return PlayerPrefs.GetInt("levelAchievementKey", -1);
     }
 
     public int GetChallengeAchievement()
     {
-        int ret = PlayerPrefs.GetInt("challengeAchievementKey", -1);
-        return ret;
+        return PlayerPrefs.GetInt("challengeAchievementKey", -1);
     }
 
     public void SaveLevelAchievement(int deadCount)

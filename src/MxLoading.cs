@@ -7,6 +7,6 @@ public class MxLoading : MonoBehaviour
     void Start ()
     {
         // Loads the scene at build index 2 in the background as soon as this scene starts.
-        AsyncOperation ao = Application.LoadLevelAsync(2);//异步加载场景
+        Application.LoadLevelAsync(2);//异步加载场景
     }
 }

@@ -45,7 +45,7 @@ public class MxGameTests
         Assert.Contains("panel MainUI", host.Status());
         Assert.True(PlayerPrefs.GetInt("CanDeathTimes", 0) >= 1);
         Assert.Equal(new Vector3(-10.0f, -4.5f, 0.0f), host.Player.transform.position);
-        Assert.Equal(5.625f, Camera.main.orthographicSize, 3);
+        Assert.Equal(5.625f, host.GameMgr.MainCamera.orthographicSize, 3);
         Assert.Equal(20.0f, host.GameMgr.start.transform.localScale.x, 3);
         Assert.Equal(11.25f, host.GameMgr.start.transform.localScale.y, 3);
     }

@@ -153,17 +153,7 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        /// <summary>
-        /// The camera made last is the main one.
-        /// </summary>
-        public static Camera main;
-
         public float orthographicSize;
-
-        public Camera()
-        {
-            main = this;
-        }
 
         /// <summary>
         /// Width over height of the host's screen, 1920x1080.
