@@ -162,10 +162,10 @@ public class MxGameMgr : MonoBehaviour
 
                 // Example: with CanDeathTimes at 1, the first assignment leaves 0 and shows 0; the
                 // next leaves -1 and ends the challenge.
-                int deathtimes = PlayerPrefs.GetInt("CanDeathTimes", 0) - 1;
-                PlayerPrefs.SetInt("CanDeathTimes", deathtimes);
-                MxUIMgr.Instance.DeadTimes.text = deathtimes.ToString();
-                if (deathtimes < 0)
+                int canDeathTimes = PlayerPrefs.GetInt("CanDeathTimes", 0) - 1;
+                PlayerPrefs.SetInt("CanDeathTimes", canDeathTimes);
+                MxUIMgr.Instance.DeadTimes.text = canDeathTimes.ToString();
+                if (canDeathTimes < 0)
                 {
                     // The stored value was just written negative, so this restores the allowance
                     // to 1 for the next run.
@@ -209,12 +209,12 @@ public class MxGameMgr : MonoBehaviour
         // Half the background width. Orthographic size is half the visible height, so dividing by
         // the aspect makes the visible width equal the background width. Example: width 20 at 16:9
         // gives size 5.625.
-        float OrthographicSize = Background.transform.localScale.x * 0.5f;
-        float size = OrthographicSize / MainCamera.aspect;
+        float halfWidth = Background.transform.localScale.x * 0.5f;
+        float size = halfWidth / MainCamera.aspect;
         MainCamera.orthographicSize = size;
         // Start and end screens are sized to fill the visible area exactly and are centred on the
         // camera, keeping their own depth.
-        start.transform.localScale = new Vector3(OrthographicSize * 2.0f, size * 2.0f, 1.0f);
+        start.transform.localScale = new Vector3(halfWidth * 2.0f, size * 2.0f, 1.0f);
         start.transform.position = new Vector3(0.0f, 0.0f, start.transform.position.z);
         end.transform.position = start.transform.position;
         end.transform.localScale = start.transform.localScale;
@@ -372,8 +372,8 @@ public class MxGameMgr : MonoBehaviour
         {
             // Vertical speed falls linearly with time in the air: JumpSpeed minus Gravity times
             // the elapsed jump time.
-            float backgroundVelocityY = MxLevel.Instance.JumpSpeed - MxLevel.Instance.Gravity * m_jumpingTime;
-            float y = backgroundVelocityY * Time.deltaTime;
+            float velocityY = MxLevel.Instance.JumpSpeed - MxLevel.Instance.Gravity * m_jumpingTime;
+            float y = velocityY * Time.deltaTime;
             Player.transform.position += new Vector3(0.0f, y, 0.0f);
         }
     }
