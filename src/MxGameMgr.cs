@@ -245,9 +245,9 @@ public class MxGameMgr : MonoBehaviour
 
     public void ShowGame()
     {
-        Player.gameObject.SetActive(true);
+        Player.SetActive(true);
 
-        Background.gameObject.SetActive(true);
+        Background.SetActive(true);
 
         Running = true;
 

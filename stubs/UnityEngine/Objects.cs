@@ -43,8 +43,6 @@ namespace UnityEngine
             this.name = name;
         }
 
-        public GameObject gameObject { get { return this; } }
-
         public bool active { get { return m_active; } set { SetActive(value); } }
 
         /// <summary>
