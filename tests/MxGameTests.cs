@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, each through the scene and the frame step that the start builds.
+/// The game's tests, each through the scene and the frame step that the start builds.
 /// </summary>
 public class MxGameTests
 {
